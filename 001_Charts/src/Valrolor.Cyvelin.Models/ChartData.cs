@@ -1,0 +1,24 @@
+namespace Valrolor.Cyvelin.Models
+{
+    public class ChartData
+    {
+        // X
+        public double Distance { get; set; }
+
+        // Y للـ Iso‑Time الفعلى و part‑cooling و DT Pyrom
+        public double Value { get; set; }
+
+        // Target ثابت أو متغيرّ
+        public double Target { get; set; }
+
+        // حدود 10 % و 20 % و 30 %
+        public double Bound10Min { get; set; }
+        public double Bound20Min { get; set; }
+        public double Bound30Min { get; set; }
+        public double Bound10Max { get; set; }
+        public double Bound20Max { get; set; }
+        public double Bound30Max { get; set; }
+        public double DistanceStart { get; set; }
+        public double DistanceStop { get; set; }
+    }
+}
