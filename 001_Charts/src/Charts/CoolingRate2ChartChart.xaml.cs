@@ -96,7 +96,7 @@ namespace Valrolor.Cyvelin.Charts
         }
         private Workbook CreateWorkbook()
         {
-            if (DataContext is not CTChartViewModel viewModel)
+            if (DataContext is not CR2ChartViewModel viewModel)
                 return null;
 
             Workbook workbook = new Workbook();
@@ -115,17 +115,17 @@ namespace Valrolor.Cyvelin.Charts
 
             // Populate Data
             int row = 1;
-            foreach (var data in viewModel.ChartPoints)
+            foreach (var data in viewModel.CR2DataPoints)
             {
                 sheet.Cells[row, 0].SetValue(data.Distance);
                 sheet.Cells[row, 1].SetValue(data.Value);
                 sheet.Cells[row, 2].SetValue(data.Target);
-                sheet.Cells[row, 3].SetValue(data.Bound10Min);
-                sheet.Cells[row, 4].SetValue(data.Bound10Max);
-                sheet.Cells[row, 5].SetValue(data.Bound20Min);
-                sheet.Cells[row, 6].SetValue(data.Bound20Max);
-                sheet.Cells[row, 7].SetValue(data.Bound30Min);
-                sheet.Cells[row, 8].SetValue(data.Bound30Max);
+                sheet.Cells[row, 3].SetValue(data.Bound5Min);
+                sheet.Cells[row, 4].SetValue(data.Bound5Max);
+                sheet.Cells[row, 5].SetValue(data.Bound10Min);
+                sheet.Cells[row, 6].SetValue(data.Bound10Max);
+                sheet.Cells[row, 7].SetValue(data.Bound20Min);
+                sheet.Cells[row, 8].SetValue(data.Bound20Max);
                 row++;
             }
 
