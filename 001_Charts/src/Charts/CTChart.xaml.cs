@@ -58,13 +58,13 @@ namespace Valrolor.Cyvelin.Charts
             {
                 try
                 {
-                    SaveFileDialog saveFileDialog = new SaveFileDialog
+                    SaveFileDialog saveFileDialog = Dispatcher.Invoke(() => new SaveFileDialog
                     {
                         Filter = "PNG Images (*.png)|*.png|Excel Worksheets (*.xlsx)|*.xlsx",
                         Title = "Save Temperature Chart"
-                    };
+                    });
 
-                    if (saveFileDialog.ShowDialog() != true)
+                    if (Dispatcher.Invoke(() => saveFileDialog.ShowDialog(Window.GetWindow(this))) != true)
                         return;
 
                     string extension = Path.GetExtension(saveFileDialog.FileName).ToLower();
