@@ -393,14 +393,23 @@ public class CoolingStrategyViewModel : ViewModelBase, INotifyPropertyChanged
                 {
                     try
                     {
-                        CoolingStrategies.Remove(strategy);
                         _strategyService.DeleteCoolingStrategy(strategy);
+                        CoolingStrategies.Remove(strategy);
                         RadWindow.Alert(new DialogParameters { Content = "✅ Record deleted successfully" });
                     }
                     catch (DbUpdateConcurrencyException)
                     {
+                        CoolingStrategies.Remove(strategy);
                         RadWindow.Alert(new DialogParameters
                             { Content = "⚠ Record already deleted or modified by another user!" });
+                    }
+                    catch (Exception ex)
+                    {
+                        RadWindow.Alert(new DialogParameters
+                        {
+                            Header = "Database Error",
+                            Content = "Unable to delete data. Please check your database connection.\nError: " + ex.Message
+                        });
                     }
                 }
             }
