@@ -5,7 +5,7 @@ using System.Windows.Data;
 
 namespace Valrolor.Cyvelin.Models
 {
-    [ValueConversion(typeof(Visibility), typeof(bool))]
+    [ValueConversion(typeof(bool), typeof(Visibility))]
     public class BoolVisibilityConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

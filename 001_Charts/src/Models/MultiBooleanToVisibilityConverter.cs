@@ -5,7 +5,7 @@ using System.Windows.Data;
 
 namespace Valrolor.Cyvelin.Models
 {
-    [ValueConversion(typeof(Visibility), typeof(bool))]
+    [ValueConversion(typeof(bool), typeof(Visibility))]
     public class MultiBooleanToVisibilityConverter : IMultiValueConverter
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
