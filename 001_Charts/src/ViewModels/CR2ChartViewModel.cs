@@ -57,14 +57,14 @@ namespace Valrolor.Cyvelin.ViewModels
 
                 var data = await context.ValrolorCoolingArchives
                     .AsNoTracking()
-                    .Where(x => x.PieceId!.ToString().Trim() == pieceId!.ToString().Trim())
+                    .Where(x => x.PieceId.Trim() == pieceId.Trim())
                     .OrderBy(x => x.HeadOffset) // ✅ sort by distance
                     .Select(x => new CRData
                     {
                         Distance = (double)x.HeadOffset,
                         Value = (double)x.CoolingRate2,
                         Target = (double)x.CoolingRate2Target,
-                        Bound5Min = (double)((double?)x.CoolingRate2Target * 0.95),
+                        Bound5Min = (double)x.CoolingRate2Target * 0.95,
                         Bound5Max = (double)x.CoolingRate2Target * 1.05,
                         Bound10Min = (double)x.CoolingRate2Target * 0.9,
                         Bound10Max = (double)x.CoolingRate2Target * 1.1,

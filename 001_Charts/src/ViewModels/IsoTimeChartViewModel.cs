@@ -118,7 +118,7 @@ namespace Valrolor.Cyvelin.ViewModels
                 // -------------------------------------------------
                 var data = await context.ValrolorCoolingArchives
                     .AsNoTracking()
-                    .Where(x => x.PieceId.ToString().Trim() == pieceId.ToString().Trim())
+                    .Where(x => x.PieceId.Trim() == pieceId.Trim())
                     .OrderBy(x => x.HeadOffset)
                     .Select(x => new CRData
                     {
