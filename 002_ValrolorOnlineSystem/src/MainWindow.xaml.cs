@@ -171,7 +171,7 @@ namespace ZalraTro
         {
             if (e.Cell.Column.Header.ToString() == "Grade")
             {
-                if (!int.TryParse(e.NewValue?.ToString(), out int value))
+                if (!int.TryParse(e.NewValue?.ToString(), out _))
 
                 {
 

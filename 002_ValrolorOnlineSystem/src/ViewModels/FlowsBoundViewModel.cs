@@ -38,7 +38,7 @@ namespace ZalraTro.ViewModels
     LoadData();
   }
 
-  #region Performance
+  #region Load
     private void LoadData()
     {
       _flowsBound = _service.GetFlow();
@@ -79,11 +79,10 @@ namespace ZalraTro.ViewModels
 
     if (errors.Count > 0)
     {
-      string message = "❌ Validation errors found:\n\n" + string.Join("\n", errors);
       RadWindow.Alert(new DialogParameters
       {
         Header = "Validation Error",
-        Content = message,
+        Content = "❌ Validation errors found:\n\n" + string.Join("\n", errors),
         OkButtonContent = "OK"
       });
       return; 
